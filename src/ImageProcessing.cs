@@ -53,7 +53,7 @@ public class ImageProcessing
                 if (Math.Abs(sourcePixel.R - currentPixel.R) < d &&
                     Math.Abs(sourcePixel.B - currentPixel.B) < d &&
                     Math.Abs(sourcePixel.G - currentPixel.G) < d &&
-                     !currentPixel.Equals(Color.Violet) &&
+                     currentPixel.ToArgb() != Color.Violet.ToArgb() &&
                      !myQueue.Contains(currentPoint))
                 {
 
