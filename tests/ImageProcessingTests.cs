@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
-using System.Threading.Tasks;
+using System.Threading;
 using Xunit;
 
 public class ImageProcessingTests
@@ -43,9 +43,11 @@ public class ImageProcessingTests
         for (int x = 2; x < 7; x++)
             for (int y = 3; y < 7; y++)
                 violet.SetPixel(x, y, Color.FromArgb(230, 130, 230));
-        Task<long> count = Task.Run(() => ImageProcessing.RegionPixelCount(violet, 4, 4, 20));
-        Assert.True(count.Wait(20000));
-        Assert.Equal(20, count.Result);
+        long count = 0;
+        Thread fill = new Thread(() => count = ImageProcessing.RegionPixelCount(violet, 4, 4, 20));
+        fill.Start();
+        Assert.True(fill.Join(20000));
+        Assert.Equal(20, count);
     }
 
     [Fact]
