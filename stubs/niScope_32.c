@@ -58,8 +58,8 @@ static int parse_channels(const char *list, int channels[2])
     return count > 0 ? count : -1;
 }
 
-/* One channel's record, digitized over its range. */
-static void acquire(const session *s, int channel, int num_samples, signed char *record)
+/* One channel's record, digitized over its range; returns the gain, volts per count. */
+static double acquire(const session *s, int channel, int num_samples, signed char *record)
 {
     const double pi = 3.14159265358979323846;
     double freq = setting("NISCOPE_STUB_FREQ", 5e6);
@@ -77,6 +77,7 @@ static void acquire(const session *s, int channel, int num_samples, signed char 
         code = gain > 0 ? lround(volts / gain) : 0;
         record[n] = (signed char)(code > 127 ? 127 : code < -128 ? -128 : code);
     }
+    return gain;
 }
 
 int niScope_init(const char *resource, unsigned short id_query, unsigned short reset, session **vi)
@@ -150,10 +151,8 @@ int niScope_FetchBinary8(session *vi, const char *channel_list, double timeout, 
         return set_error(&vi->error, ERR_NOT_INITIATED, "niScope: fetch before InitiateAcquisition");
     if (num_samples > vi->num_pts)
         return set_error(&vi->error, ERR_POINTS, "niScope: fetch of more points than configured");
-    for (i = 0; i < count; i++) {
-        acquire(vi, channels[i], num_samples, waveform + i * num_samples);
-        info[i].gain = vi->range[channels[i]] / 256;
-    }
+    for (i = 0; i < count; i++)
+        info[i].gain = acquire(vi, channels[i], num_samples, waveform + i * num_samples);
     return 0;
 }
 
