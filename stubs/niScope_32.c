@@ -171,7 +171,7 @@ int niScope_ReadMeasurement(session *vi, const char *channel_list, double timeou
         int crossings = 0;
         acquire(vi, channels[i], vi->num_pts, record);
         for (n = 1; n < vi->num_pts; n++) {
-            if (record[n - 1] < 0 && record[n] >= 0) {
+            if (record[n - 1] < 0 && (record[n] > 0 || (record[n] == 0 && n + 1 < vi->num_pts && record[n + 1] > 0))) {
                 /* where the line between the two samples crosses zero */
                 last = n - 1 + (double)-record[n - 1] / (record[n] - record[n - 1]);
                 if (crossings++ == 0)
