@@ -55,6 +55,8 @@ public class OscilloscopeTests
         using (Form form = new Form())
         {
             Oscilloscope osc = StartScope(form);
+            // The peak is kept with the correlation trace off as well.
+            Assert.Equal(200, osc.getMaxCorr());
             osc.setDrawGraph(2, true);
             Pump(osc, 1);
             Bitmap bm = (Bitmap)Picture(osc).Image;

@@ -24,6 +24,14 @@ public class OutputWindowTests
         return null;
     }
 
+    static HScrollBar HBar(OutputWindow ow)
+    {
+        foreach (Control c in ow.Controls)
+            if (c is HScrollBar)
+                return (HScrollBar)c;
+        return null;
+    }
+
     [Fact]
     public void CalThickAveragesMiddleReadingsAndClampsNegatives()
     {
@@ -63,7 +71,7 @@ public class OutputWindowTests
         {
             OutputWindow ow = Show(form);
             ow.DrawChart(Color.Black, OutputWindow.COLORMAP_GRAY, Map, new Point(-1, -1), true);
-            Bitmap plain = (Bitmap)Picture(ow).Image;
+            Bitmap plain = new Bitmap(Picture(ow).Image);
             ow.DrawChart(Color.Black, OutputWindow.COLORMAP_GRAY, Map, new Point(2, 1), false);
             Bitmap lit = (Bitmap)Picture(ow).Image;
             int inverted = 0, changed = 0;
@@ -89,15 +97,16 @@ public class OutputWindowTests
         using (Form form = new Form())
         {
             OutputWindow ow = Show(form);
+            // Before the first calThick there is no map to redraw.
+            HBar(ow).Value = 40;
+            Assert.Null(Picture(ow).Image);
             int[,,] readings = new int[2, 3, 100];
             int[,] counts = new int[2, 3];
             readings[1, 2, 0] = 200;
             counts[1, 2] = 1;
             ow.DrawChart(Color.Black, OutputWindow.COLORMAP_JET, ow.calThick(readings, counts, 5920, 0, 20e6));
             Image before = Picture(ow).Image;
-            foreach (Control c in ow.Controls)
-                if (c is HScrollBar)
-                    ((HScrollBar)c).Value = 60;
+            HBar(ow).Value = 60;
             Assert.NotSame(before, Picture(ow).Image);
         }
     }

@@ -212,6 +212,7 @@ namespace CG_Module {
 			// Draws to the screen and to a fresh back buffer. The overload below draws only to the
 			// buffer and relies on the Image assignment to show it.
 			Graphics objGraphics=optWorkSpace.CreateGraphics();
+			Bitmap lastBuffer=_backbuffer;
 			_backbuffer = new Bitmap(this.optWorkSpace.Size.Width, this.optWorkSpace.Size.Height);
 			Graphics objGraphicsBitmap = Graphics.FromImage(_backbuffer);
 
@@ -219,16 +220,25 @@ namespace CG_Module {
 			
 			objGraphics.Dispose();
 			objGraphicsBitmap.Dispose();
+			if (lastBuffer!=null)
+			{
+				lastBuffer.Dispose();
+			}
 			this.Cursor=Cursors.Default;
 		}
 		public void DrawChart(Color bg,int cmap,double[,] val,Point pt,bool top)
 		//faster refresh
 		{
+			Bitmap lastBuffer=_backbuffer;
 			_backbuffer = new Bitmap(this.optWorkSpace.Size.Width, this.optWorkSpace.Size.Height);
 			{
 				Graphics objGraphicsBitmap = Graphics.FromImage(_backbuffer);
 				DrawChart_Buffer(ref objGraphicsBitmap,bg,cmap,val,pt,top);
 				objGraphicsBitmap.Dispose();
+			}
+			if (lastBuffer!=null)
+			{
+				lastBuffer.Dispose();
 			}
 		}
 		private void DrawChart(ref Graphics objGraphics,ref Graphics objGraphicsBitmap,Color bg,int cmap,double[,] val)
@@ -547,13 +557,21 @@ namespace CG_Module {
 
 		private void hsb_ValueChanged(object sender, EventArgs e)
 		{
-			// Redraws the last calThick grid on black with no highlight.
-			DrawChart(Color.Black,save_cmap,thick,new Point(-1,-1),true);
+			// Redraws the last calThick grid on black with no highlight, once there is one.
+			if (thick!=null)
+			{
+				DrawChart(Color.Black,save_cmap,thick,new Point(-1,-1),true);
+			}
 		}
 
 		private void vsb_Scroll(object sender, ScrollEventArgs e)
 		{
-			DrawChart(Color.Black,save_cmap,thick,new Point(-1,-1),true);
+			// Scroll comes before the bar takes the new value, which the redraw reads.
+			vsb.Value=e.NewValue;
+			if (thick!=null)
+			{
+				DrawChart(Color.Black,save_cmap,thick,new Point(-1,-1),true);
+			}
 		}
 	}
 }

@@ -68,6 +68,10 @@ namespace UT_Module
 
         protected override void Dispose( bool disposing )
         {
+            if( disposing && isWrite )
+            {
+                writeFileStop();
+            }
             if( disposing && ( components != null ) )
             {
                 components.Dispose();
@@ -250,6 +254,7 @@ namespace UT_Module
 
         private void draw()
         {
+            Bitmap lastBuffer = _backBuffer;
             _backBuffer = new Bitmap(OSC.Size.Width, OSC.Size.Height);
             Graphics formGraphics = Graphics.FromImage(_backBuffer);
             int myHeight = _backBuffer.Height;
@@ -266,11 +271,11 @@ namespace UT_Module
                 chan1[i] = WaveForm[i];
                 chan0[i] = WaveForm[i + numOfSamples];
             }
-            // This local shadows the field. The field, which getMaxCorr returns, is only updated
-            // when the correlation trace is enabled.
+            // This local shadows the field, which getMaxCorr returns.
             int maxCorr = 0;
             wfa.calCorrelation(chan0, chan1, Corr, ActiveSamples);
             wfa.calThick(Corr, CorrThreshold, out maxCorr);
+            this.maxCorr = maxCorr;
 
             
             // Drawing Grid
@@ -303,11 +308,13 @@ namespace UT_Module
                     // The peak index is used directly as an x pixel, so one sample maps to one
                     // pixel column.
                     formGraphics.DrawLine(PenLime, maxCorr, 0, maxCorr, myHeight );
-                    this.maxCorr = maxCorr;
                 }
             }
 
+            formGraphics.Dispose();
             OSC.Image = _backBuffer;
+            if (lastBuffer != null)
+                lastBuffer.Dispose();
             // Every acquisition leaves the timer enabled.
             Fetch_Timer.Enabled = true;
 

@@ -81,10 +81,11 @@ namespace WebCam_Capture
                          }
 
                          Color myColor = Color.FromArgb(pixelR, 255, pixelR);
-                                HatchBrush myHatchBrush = new HatchBrush(HatchStyle.Percent50, Color.Black);
+                                HatchBrush myHatchBrush = new HatchBrush(HatchStyle.Percent50, myColor);
 
                                 myxGraphics1.FillRectangle(myHatchBrush, gridSize / 4 * j, gridSize / 4 * i, gridSize / 4,
                                                            gridSize / 4);
+                                myHatchBrush.Dispose();
 
                      }
                  }

@@ -315,14 +315,14 @@ namespace InstrumentDriverInterop.Ivi
             return (error);
         }
 
-        public int CreateArbSequence(int Sequence_Length, long[] Waveform_Handles_Array, long[] Loop_Counts_Array, out int Sequence_Handle)
+        public int CreateArbSequence(int Sequence_Length, int[] Waveform_Handles_Array, int[] Loop_Counts_Array, out int Sequence_Handle)
         {
             int             error = PInvoke.CreateArbSequence(_handle,Sequence_Length,Waveform_Handles_Array,Loop_Counts_Array,out Sequence_Handle);
             PInvoke.TestForError(_handle, error);
             return (error);
         }
 
-        public int CreateAdvancedArbSequence(int Sequence_Length, long[] Waveform_Handles_Array, long[] Loop_Counts_Array, long[] Sample_Counts_Array, long[] Marker_Location_Array, long[] Coerced_Markers_Array, out int Sequence_Handle)
+        public int CreateAdvancedArbSequence(int Sequence_Length, int[] Waveform_Handles_Array, int[] Loop_Counts_Array, int[] Sample_Counts_Array, int[] Marker_Location_Array, int[] Coerced_Markers_Array, out int Sequence_Handle)
         {
             int             error = PInvoke.CreateAdvancedArbSequence(_handle,Sequence_Length,Waveform_Handles_Array,Loop_Counts_Array,Sample_Counts_Array,Marker_Location_Array,Coerced_Markers_Array,out Sequence_Handle);
             PInvoke.TestForError(_handle, error);
@@ -661,28 +661,28 @@ namespace InstrumentDriverInterop.Ivi
             return (error);
         }
 
-        public int CalAdjustMainPathPreAmpOffset(string Channel_Name, int Configuration, long[] Gain_DAC_Values, long[] Offset_DAC_Values, double[] Measured_Outputs)
+        public int CalAdjustMainPathPreAmpOffset(string Channel_Name, int Configuration, int[] Gain_DAC_Values, int[] Offset_DAC_Values, double[] Measured_Outputs)
         {
             int             error = PInvoke.CalAdjustMainPathPreAmpOffset(_handle,Channel_Name,Configuration,Gain_DAC_Values,Offset_DAC_Values,Measured_Outputs);
             PInvoke.TestForError(_handle, error);
             return (error);
         }
 
-        public int CalAdjustMainPathPreAmpGain(string Channel_Name, int Configuration, long[] Main_DAC_Values, long[] Gain_DAC_Values, long[] Offset_DAC_Values, double[] Measured_Outputs)
+        public int CalAdjustMainPathPreAmpGain(string Channel_Name, int Configuration, int[] Main_DAC_Values, int[] Gain_DAC_Values, int[] Offset_DAC_Values, double[] Measured_Outputs)
         {
             int             error = PInvoke.CalAdjustMainPathPreAmpGain(_handle,Channel_Name,Configuration,Main_DAC_Values,Gain_DAC_Values,Offset_DAC_Values,Measured_Outputs);
             PInvoke.TestForError(_handle, error);
             return (error);
         }
 
-        public int CalAdjustMainPathPostAmpGainAndOffset(string Channel_Name, int Configuration, long[] Main_DAC_Values, long[] Gain_DAC_Values, long[] Offset_DAC_Values, double[] Measured_Outputs)
+        public int CalAdjustMainPathPostAmpGainAndOffset(string Channel_Name, int Configuration, int[] Main_DAC_Values, int[] Gain_DAC_Values, int[] Offset_DAC_Values, double[] Measured_Outputs)
         {
             int             error = PInvoke.CalAdjustMainPathPostAmpGainAndOffset(_handle,Channel_Name,Configuration,Main_DAC_Values,Gain_DAC_Values,Offset_DAC_Values,Measured_Outputs);
             PInvoke.TestForError(_handle, error);
             return (error);
         }
 
-        public int CalAdjustDirectPathGain(string Channel_Name, long[] Main_DAC_Values, long[] Gain_DAC_Values, double[] Measured_Outputs)
+        public int CalAdjustDirectPathGain(string Channel_Name, int[] Main_DAC_Values, int[] Gain_DAC_Values, double[] Measured_Outputs)
         {
             int             error = PInvoke.CalAdjustDirectPathGain(_handle,Channel_Name,Main_DAC_Values,Gain_DAC_Values,Measured_Outputs);
             PInvoke.TestForError(_handle, error);
@@ -803,7 +803,7 @@ namespace InstrumentDriverInterop.Ivi
             return (error);
         }
 
-        public int GetCalUserDefinedInfo(string Info)
+        public int GetCalUserDefinedInfo(StringBuilder Info)
         {
             int             error = PInvoke.GetCalUserDefinedInfo(_handle,Info);
             PInvoke.TestForError(_handle, error);
@@ -1163,10 +1163,10 @@ namespace InstrumentDriverInterop.Ivi
             public static extern int QueryArbSeqCapabilities(IntPtr Instrument_Handle,out int Maximum_Number_of_Sequences,out int Minimum_Sequence_Length,out int Maximum_Sequence_Length,out int Maximum_Loop_Count);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_CreateArbSequence", CallingConvention = CallingConvention.StdCall)]
-            public static extern int CreateArbSequence(IntPtr Instrument_Handle,int Sequence_Length,long[] Waveform_Handles_Array,long[] Loop_Counts_Array,out int Sequence_Handle);
+            public static extern int CreateArbSequence(IntPtr Instrument_Handle,int Sequence_Length,int[] Waveform_Handles_Array,int[] Loop_Counts_Array,out int Sequence_Handle);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_CreateAdvancedArbSequence", CallingConvention = CallingConvention.StdCall)]
-            public static extern int CreateAdvancedArbSequence(IntPtr Instrument_Handle,int Sequence_Length,long[] Waveform_Handles_Array,long[] Loop_Counts_Array,long[] Sample_Counts_Array,long[] Marker_Location_Array,long[] Coerced_Markers_Array,out int Sequence_Handle);
+            public static extern int CreateAdvancedArbSequence(IntPtr Instrument_Handle,int Sequence_Length,int[] Waveform_Handles_Array,int[] Loop_Counts_Array,int[] Sample_Counts_Array,int[] Marker_Location_Array,int[] Coerced_Markers_Array,out int Sequence_Handle);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_ConfigureArbSequence", CallingConvention = CallingConvention.StdCall)]
             public static extern int ConfigureArbSequence(IntPtr Instrument_Handle, string Channel_Name, int Sequence_Handle, double Gain, double Offset);
@@ -1292,16 +1292,16 @@ namespace InstrumentDriverInterop.Ivi
             public static extern int WriteBinary16AnalogStaticValue(IntPtr Instrument_Handle, string Channel_Name, Int16 Value);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_CalAdjustMainPathPreAmpOffset", CallingConvention = CallingConvention.StdCall)]
-            public static extern int CalAdjustMainPathPreAmpOffset(IntPtr Instrument_Handle, string Channel_Name, int Configuration,long[] Gain_DAC_Values,long[] Offset_DAC_Values,double[] Measured_Outputs);
+            public static extern int CalAdjustMainPathPreAmpOffset(IntPtr Instrument_Handle, string Channel_Name, int Configuration,int[] Gain_DAC_Values,int[] Offset_DAC_Values,double[] Measured_Outputs);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_CalAdjustMainPathPreAmpGain", CallingConvention = CallingConvention.StdCall)]
-            public static extern int CalAdjustMainPathPreAmpGain(IntPtr Instrument_Handle, string Channel_Name, int Configuration,long[] Main_DAC_Values,long[] Gain_DAC_Values,long[] Offset_DAC_Values,double[] Measured_Outputs);
+            public static extern int CalAdjustMainPathPreAmpGain(IntPtr Instrument_Handle, string Channel_Name, int Configuration,int[] Main_DAC_Values,int[] Gain_DAC_Values,int[] Offset_DAC_Values,double[] Measured_Outputs);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_CalAdjustMainPathPostAmpGainAndOffset", CallingConvention = CallingConvention.StdCall)]
-            public static extern int CalAdjustMainPathPostAmpGainAndOffset(IntPtr Instrument_Handle, string Channel_Name, int Configuration,long[] Main_DAC_Values,long[] Gain_DAC_Values,long[] Offset_DAC_Values,double[] Measured_Outputs);
+            public static extern int CalAdjustMainPathPostAmpGainAndOffset(IntPtr Instrument_Handle, string Channel_Name, int Configuration,int[] Main_DAC_Values,int[] Gain_DAC_Values,int[] Offset_DAC_Values,double[] Measured_Outputs);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_CalAdjustDirectPathGain", CallingConvention = CallingConvention.StdCall)]
-            public static extern int CalAdjustDirectPathGain(IntPtr Instrument_Handle, string Channel_Name,long[] Main_DAC_Values,long[] Gain_DAC_Values,double[] Measured_Outputs);
+            public static extern int CalAdjustDirectPathGain(IntPtr Instrument_Handle, string Channel_Name,int[] Main_DAC_Values,int[] Gain_DAC_Values,double[] Measured_Outputs);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_CalAdjustMainPathOutputImpedance", CallingConvention = CallingConvention.StdCall)]
             public static extern int CalAdjustMainPathOutputImpedance(IntPtr Instrument_Handle,string Channel_Name, int Configuration,double Load_Impedance, double Measured_Source_Voltage, double Measured_Voltage_Across_Load);
@@ -1349,7 +1349,7 @@ namespace InstrumentDriverInterop.Ivi
             public static extern int SetCalUserDefinedInfo(IntPtr Instrument_Handle, string Info);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_GetCalUserDefinedInfo", CallingConvention = CallingConvention.StdCall)]
-            public static extern int GetCalUserDefinedInfo(IntPtr Instrument_Handle, string Info);
+            public static extern int GetCalUserDefinedInfo(IntPtr Instrument_Handle, StringBuilder Info);
 
             [DllImport ("niFgen_32.dll", EntryPoint = "niFgen_GetCalUserDefinedInfoMaxSize", CallingConvention = CallingConvention.StdCall)]
             public static extern int GetCalUserDefinedInfoMaxSize(IntPtr Instrument_Handle, out int Info_Size);
