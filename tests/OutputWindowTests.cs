@@ -16,20 +16,17 @@ public class OutputWindowTests
         return ow;
     }
 
-    static PictureBox Picture(OutputWindow ow)
+    static T Child<T>(OutputWindow ow) where T : Control
     {
         foreach (Control c in ow.Controls)
-            if (c is PictureBox)
-                return (PictureBox)c;
+            if (c is T)
+                return (T)c;
         return null;
     }
 
-    static HScrollBar HBar(OutputWindow ow)
+    static PictureBox Picture(OutputWindow ow)
     {
-        foreach (Control c in ow.Controls)
-            if (c is HScrollBar)
-                return (HScrollBar)c;
-        return null;
+        return Child<PictureBox>(ow);
     }
 
     [Fact]
@@ -98,7 +95,7 @@ public class OutputWindowTests
         {
             OutputWindow ow = Show(form);
             // Before the first calThick there is no map to redraw.
-            HBar(ow).Value = 40;
+            Child<HScrollBar>(ow).Value = 40;
             Assert.Null(Picture(ow).Image);
             int[,,] readings = new int[2, 3, 100];
             int[,] counts = new int[2, 3];
@@ -106,7 +103,7 @@ public class OutputWindowTests
             counts[1, 2] = 1;
             ow.DrawChart(Color.Black, OutputWindow.COLORMAP_JET, ow.calThick(readings, counts, 5920, 0, 20e6));
             Image before = Picture(ow).Image;
-            HBar(ow).Value = 60;
+            Child<HScrollBar>(ow).Value = 60;
             Assert.NotSame(before, Picture(ow).Image);
         }
     }
