@@ -121,7 +121,7 @@ namespace UT_Module
 
         public void ConfigDefault()
         {
-            // Set Channel Cuonfiguration
+            // Set Channel Configuration
             my_niScope.ConfigureChannel(CHAN_01, range, offset, COUP_DC, ATT_1, true);
 
             // Set Trigger Configuration
@@ -151,8 +151,7 @@ namespace UT_Module
         {
             double[] max_freq = new double[1];
             my_niScope.ReadMeasurement(Convert.ToString(chan), 0.0, MEAS_FREQUENCY, max_freq);
-            double readFreq = max_freq[0];
-            return readFreq;
+            return max_freq[0];
         }
         public void Reset()
         {
@@ -268,14 +267,11 @@ namespace UT_Module
 
             for(int i=0;i<numOfSamples;i++)
             {
-                chan1[i] = WaveForm[i];
-                chan0[i] = WaveForm[i + numOfSamples];
+                chan0[i] = WaveForm[i];
+                chan1[i] = WaveForm[i + numOfSamples];
             }
-            // This local shadows the field, which getMaxCorr returns.
-            int maxCorr = 0;
-            wfa.calCorrelation(chan0, chan1, Corr, ActiveSamples);
+            wfa.calCorrelation(chan1, chan0, Corr, ActiveSamples);
             wfa.calThick(Corr, CorrThreshold, out maxCorr);
-            this.maxCorr = maxCorr;
 
             
             // Drawing Grid
@@ -378,13 +374,11 @@ namespace UT_Module
         public double getThick()
         {
             // Recomputed from the most recent frame's Corr, which is null before the first tick.
-            double res = wfa.calThick(Corr, CorrThreshold);
-            return res;
+            return wfa.calThick(Corr, CorrThreshold);
         }
         public int getCorr()
         {
-            int res = wfa.getCorr(Corr, CorrThreshold);
-            return res;
+            return wfa.getCorr(Corr, CorrThreshold);
         }
         public void setSonicSpd(double SonicSpd)
         {
