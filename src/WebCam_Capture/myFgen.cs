@@ -40,9 +40,8 @@ namespace WebCam_Capture
             // duration per frequency.
             if (f.Length != d.Length) throw new Exception("Array length unmatched");
             my_niFgen.ConfigureOutputMode(NIFGEN_VAL_OUTPUT_FREQLIS);
-            // The error codes returned here are overwritten and never checked.
-            int errCode = my_niFgen.CreateFreqList(WAVFRM_SINE, f.Length, f, d, out freq_lis_handle);
-            errCode = my_niFgen.ConfigureFreqList(channel, freq_lis_handle, amp, offset, phase);
+            my_niFgen.CreateFreqList(WAVFRM_SINE, f.Length, f, d, out freq_lis_handle);
+            my_niFgen.ConfigureFreqList(channel, freq_lis_handle, amp, offset, phase);
         }
 
         public void Config(string channel)
@@ -50,8 +49,8 @@ namespace WebCam_Capture
             // The defaults hold 5 MHz for 3 µs followed by 0 Hz for 192 µs.
             if (freq_lis.Length != duration.Length) throw new Exception("Array length unmatched");
             my_niFgen.ConfigureOutputMode(NIFGEN_VAL_OUTPUT_FREQLIS);
-            int errCode = my_niFgen.CreateFreqList(WAVFRM_SINE, freq_lis.Length, freq_lis, duration, out freq_lis_handle);
-            errCode = my_niFgen.ConfigureFreqList(channel, freq_lis_handle, amp, offset, phase);
+            my_niFgen.CreateFreqList(WAVFRM_SINE, freq_lis.Length, freq_lis, duration, out freq_lis_handle);
+            my_niFgen.ConfigureFreqList(channel, freq_lis_handle, amp, offset, phase);
 
 
         }
@@ -76,8 +75,7 @@ namespace WebCam_Capture
         {
             // Returns the length of the first step of the frequency list, which the defaults treat
             // as the active burst.
-            double activeDuration = duration[0];
-            return activeDuration;
+            return duration[0];
         }
     }
 }
