@@ -9,19 +9,19 @@ namespace WebCam_Capture
         public int [,] gridArray;
         public int[, ,] signalArray;
         private int width = 0;
-        private int hight = 0;
+        private int height = 0;
         private int gridSize = 0;
        
 
-        public GridObj(int gridSize, int width, int hight)
+        public GridObj(int gridSize, int width, int height)
         {
             // Rows come from height and columns from width, so a cell is indexed [y / gridSize, x
             // / gridSize]. Sizes are truncated, so 100 by 70 with gridSize 20 gives 3 rows and 5
             // columns.
-            gridArray = new int[hight / gridSize, width / gridSize];
-            signalArray = new int[hight / gridSize, width / gridSize, 100];
+            gridArray = new int[height / gridSize, width / gridSize];
+            signalArray = new int[height / gridSize, width / gridSize, 100];
             this.width = width;
-            this.hight = hight;
+            this.height = height;
             this.gridSize = gridSize;
 
         }
@@ -32,28 +32,24 @@ namespace WebCam_Capture
         /// Maps a pixel position to a cell index: with gridSize 20, (45, 61) gives (2, 3), returned
         /// as X = column and Y = row.
         /// </summary>
-        public Point findGrid(Point grid)
+        public Point findGrid(Point pixel)
         {
-            int ex = grid.X / gridSize;
-            int ey = grid.Y / gridSize;
-            Point p = new Point(ex, ey);
-            return p;
+            return new Point(pixel.X / gridSize, pixel.Y / gridSize);
         }
 
         public Point returnSize()
         {
             // X holds the row count and Y the column count, the reverse of the order findGrid
             // uses.
-            Point p = new Point(gridArray.GetLength(0), gridArray.GetLength(1));
-            return p;
+            return new Point(gridArray.GetLength(0), gridArray.GetLength(1));
         }
 
         public void resetData()
         {
             // Replaces both arrays rather than clearing them, so any outside reference to the old
             // arrays keeps its values.
-            gridArray = new int[hight / gridSize, width / gridSize];
-            signalArray = new int[hight / gridSize, width / gridSize, 100];
+            gridArray = new int[height / gridSize, width / gridSize];
+            signalArray = new int[height / gridSize, width / gridSize, 100];
         }
 
 
@@ -63,7 +59,7 @@ namespace WebCam_Capture
         /// </summary>
         public void draw(ref Bitmap smallPicture)
         {
-             Graphics myxGraphics1 = Graphics.FromImage(smallPicture);
+             Graphics myGraphics = Graphics.FromImage(smallPicture);
            
              for (int i = 0; i < gridArray.GetLength(0); i++)
              {
@@ -83,15 +79,15 @@ namespace WebCam_Capture
                          Color myColor = Color.FromArgb(pixelR, 255, pixelR);
                                 HatchBrush myHatchBrush = new HatchBrush(HatchStyle.Percent50, myColor);
 
-                                myxGraphics1.FillRectangle(myHatchBrush, gridSize / 4 * j, gridSize / 4 * i, gridSize / 4,
-                                                           gridSize / 4);
+                                myGraphics.FillRectangle(myHatchBrush, gridSize / 4 * j, gridSize / 4 * i, gridSize / 4,
+                                                         gridSize / 4);
                                 myHatchBrush.Dispose();
 
                      }
                  }
              }
 
-            myxGraphics1.Dispose();
+            myGraphics.Dispose();
 
         }
 
