@@ -83,15 +83,15 @@ public class ImageProcessing
     public static int[,] ImgCorrelation(Bitmap bm, Bitmap pattern)
     {
         int imgWidth = bm.Size.Width;
-        int imgHeignt = bm.Size.Height;
+        int imgHeight = bm.Size.Height;
         int patternWidth = pattern.Size.Width;
         int patternHeight = pattern.Size.Height;
 
-        int[,] correlationResult = new int[imgWidth, imgHeignt];
+        int[,] correlationResult = new int[imgWidth, imgHeight];
 
 
         for (int i = 0; i < imgWidth; i++)
-            for (int j = 0; j < imgHeignt; j++)
+            for (int j = 0; j < imgHeight; j++)
             {
                 int startX = i - (patternWidth - 1) / 2;
                 int endX = i + (patternWidth - 1) / 2;
@@ -108,7 +108,7 @@ public class ImageProcessing
                     for (int y = -halfPHeight; y < halfPHeight; y++)
                     {
                         //assume that #pixel in screen >= # pixel in pattern
-                        if (startX >= 0 && endX <= imgWidth && startY >= 0 && endY <= imgHeignt)
+                        if (startX >= 0 && endX <= imgWidth && startY >= 0 && endY <= imgHeight)
                         {
                             Color img = bm.GetPixel(i + x, j + y);
                             int cr = (img.R + img.G + img.B) / 3;
@@ -411,8 +411,8 @@ public class ImageProcessing
 
     }
 
-    //distant between 主色调 is smallest
-    public static Point findProbe3(Bitmap bm, int r, int g, int b, int distant)
+    //distance between 主色调 is smallest
+    public static Point findProbe3(Bitmap bm, int r, int g, int b, int distance)
     {
         Exception e = new Exception("Invalid operand format");
 
@@ -430,7 +430,7 @@ public class ImageProcessing
                 Color px = bm.GetPixel(x, y);
                 // Matches on the summed absolute channel difference, for example colour (200, 50,
                 // 50) against (190, 60, 45) gives 10 + 10 + 5 = 25.
-                if (Math.Abs(px.R - r) + Math.Abs(px.G - g) + Math.Abs(px.B - b) < distant)
+                if (Math.Abs(px.R - r) + Math.Abs(px.G - g) + Math.Abs(px.B - b) < distance)
                 {
                     xq.Enqueue(x);
                     yq.Enqueue(y);
@@ -461,7 +461,7 @@ public class ImageProcessing
     }
 
     //used for doing something serious, alternative of findProbe3
-    public static Point findProbe4(Bitmap bm, int r, int g, int b, int distant)
+    public static Point findProbe4(Bitmap bm, int r, int g, int b, int distance)
     {
         Exception e = new Exception("Invalid operand format");
 
@@ -478,7 +478,7 @@ public class ImageProcessing
             for (int y = 0; y < height; y++)
             {
                 Color px = bm.GetPixel(x, y);
-                if (Math.Abs(px.R - r) + Math.Abs(px.G - g) + Math.Abs(px.B - b) < distant)
+                if (Math.Abs(px.R - r) + Math.Abs(px.G - g) + Math.Abs(px.B - b) < distance)
                 {
                     xq[counter] = x;
                     yq[counter++] = y;
@@ -507,7 +507,7 @@ public class ImageProcessing
     }
 
     //used for doing something serious, with graphical demonstration
-    public static Point findProbe5(ref Bitmap bm, int r, int g, int b, int distant)
+    public static Point findProbe5(ref Bitmap bm, int r, int g, int b, int distance)
     {
         Exception e = new Exception("Invalid operand format");
      
@@ -523,7 +523,7 @@ public class ImageProcessing
             for (int y = 0; y < height; y++)
             {
                 Color px = bm.GetPixel(x, y);
-                if (Math.Abs(px.R - r) + Math.Abs(px.G - g) + Math.Abs(px.B - b) < distant)
+                if (Math.Abs(px.R - r) + Math.Abs(px.G - g) + Math.Abs(px.B - b) < distance)
                 {
                     xq[counter] = x;
                     yq[counter++] = y;
@@ -557,7 +557,7 @@ public class ImageProcessing
 
 
     //used for doing something serious, with graphical demonstration, with grid area consideration
-    public static Point findProbe6(ref Bitmap bm, int r, int g, int b, int distant, int grid)
+    public static Point findProbe6(ref Bitmap bm, int r, int g, int b, int distance, int grid)
     {
         Exception e = new Exception("Invalid operand format");
 
@@ -573,7 +573,7 @@ public class ImageProcessing
             for (int y = 0; y < height; y++)
             {
                 Color px = bm.GetPixel(x, y);
-                if (Math.Abs(px.R - r) + Math.Abs(px.G - g) + Math.Abs(px.B - b) < distant)
+                if (Math.Abs(px.R - r) + Math.Abs(px.G - g) + Math.Abs(px.B - b) < distance)
                 {
                     xq[counter] = x;
                     yq[counter++] = y;
@@ -632,7 +632,7 @@ public class ImageProcessing
 
     //used for doing something serious, with graphical demonstration, with grid area consideration and no repeated calculation
     //with more speedy thanks to series of pointer operation!!
-    public static unsafe Point findProbe7(ref Bitmap bm, int r, int g, int b, int distant, int grid)
+    public static unsafe Point findProbe7(ref Bitmap bm, int r, int g, int b, int distance, int grid)
     {
         Exception e = new Exception("Invalid operand format");
 
@@ -664,7 +664,7 @@ public class ImageProcessing
                 b1 = (byte*)(void*)bmd.Scan0 + y * bmd.Stride + x * pixelSize;
 
                 // Format24bppRgb stores bytes in B, G, R order, so +2 is red and +0 is blue.
-                if (Math.Abs(*(b1+2) - r) + Math.Abs(*(b1 + 1) - g) + Math.Abs(*(b1 + 0) - b) < distant)
+                if (Math.Abs(*(b1+2) - r) + Math.Abs(*(b1 + 1) - g) + Math.Abs(*(b1 + 0) - b) < distance)
                 {
                     xq[counter] = x;
                     yq[counter++] = y;
