@@ -238,8 +238,7 @@ public class ImageProcessing
             totalY = totalY / count;
         }
 
-        Point p1 = new Point(totalX, totalY);
-        return p1;
+        return new Point(totalX, totalY);
             
     }
     
@@ -404,9 +403,7 @@ public class ImageProcessing
             totalY = totalY / count;
         }
 
-        Point p1 = new Point(totalX, totalY);
-
-        return p1;
+        return new Point(totalX, totalY);
 
 
     }
@@ -414,9 +411,6 @@ public class ImageProcessing
     //distance between 主色调 is smallest
     public static Point findProbe3(Bitmap bm, int r, int g, int b, int distance)
     {
-        Exception e = new Exception("Invalid operand format");
-
-
         int maxQueueCount = 5000;
         Queue xq = new Queue(maxQueueCount);
         Queue yq = new Queue(maxQueueCount);
@@ -455,16 +449,12 @@ public class ImageProcessing
             totalY = totalY / count;
         }
 
-        Point p1 = new Point(totalX, totalY);
-
-        return p1;
+        return new Point(totalX, totalY);
     }
 
     //used for doing something serious, alternative of findProbe3
     public static Point findProbe4(Bitmap bm, int r, int g, int b, int distance)
     {
-        Exception e = new Exception("Invalid operand format");
-
         int width = bm.Width;
         int height = bm.Height;
 
@@ -489,29 +479,23 @@ public class ImageProcessing
 
         int totalX = 0;
         int totalY = 0;
-        int count = counter;
         for (int i = 0; i < counter; i++)
         {
              totalX = totalX + xq[i];
              totalY = totalY + yq[i];
         }
-        if (count > 0)
+        if (counter > 0)
         {
-            totalX = totalX / count;
-            totalY = totalY / count;
+            totalX = totalX / counter;
+            totalY = totalY / counter;
         }
 
-        Point p1 = new Point(totalX, totalY);
-
-        return p1;
+        return new Point(totalX, totalY);
     }
 
     //used for doing something serious, with graphical demonstration
     public static Point findProbe5(ref Bitmap bm, int r, int g, int b, int distance)
     {
-        Exception e = new Exception("Invalid operand format");
-     
-
         int width = bm.Width;
         int height = bm.Height;
 
@@ -534,7 +518,6 @@ public class ImageProcessing
 
         int totalX = 0;
         int totalY = 0;
-        int count = counter;
         for (int i = 0; i < counter; i++)
         {
             // Paints every matching pixel yellow on the caller's bitmap to show the match.
@@ -542,15 +525,13 @@ public class ImageProcessing
             totalX = totalX + xq[i];
             totalY = totalY + yq[i];
         }
-        if (count > 0)
+        if (counter > 0)
         {
-            totalX = totalX / count;
-            totalY = totalY / count;
+            totalX = totalX / counter;
+            totalY = totalY / counter;
         }
 
-        Point p1 = new Point(totalX, totalY);
-
-        return p1;
+        return new Point(totalX, totalY);
     }
 
   
@@ -559,9 +540,6 @@ public class ImageProcessing
     //used for doing something serious, with graphical demonstration, with grid area consideration
     public static Point findProbe6(ref Bitmap bm, int r, int g, int b, int distance, int grid)
     {
-        Exception e = new Exception("Invalid operand format");
-
-
         int width = bm.Width;
         int height = bm.Height;
 
@@ -584,7 +562,6 @@ public class ImageProcessing
 
         int totalX = 0;
         int totalY = 0;
-        int count = counter;
         for (int i = 0; i < counter; i++)
         {
 
@@ -592,10 +569,10 @@ public class ImageProcessing
             totalY = totalY + yq[i];
         }
 
-        if (count > 0)
+        if (counter > 0)
         {
-            totalX = totalX / count;
-            totalY = totalY / count;
+            totalX = totalX / counter;
+            totalY = totalY / counter;
         }
 
         // Second pass keeps only the matches strictly inside a grid-sized square around the first
@@ -625,18 +602,13 @@ public class ImageProcessing
             totalX2 = totalX2 / count2;
             totalY2 = totalY2 / count2;
         }
-        Point p1 = new Point(totalX2, totalY2);
-
-        return p1;
+        return new Point(totalX2, totalY2);
     }
 
     //used for doing something serious, with graphical demonstration, with grid area consideration and no repeated calculation
     //with more speedy thanks to series of pointer operation!!
     public static unsafe Point findProbe7(ref Bitmap bm, int r, int g, int b, int distance, int grid)
     {
-        Exception e = new Exception("Invalid operand format");
-
-
         // Locking as 24bpp fixes the 3-byte layout read below. It must be matched by UnlockBits,
         // and an exception before that leaves the bitmap locked.
         BitmapData bmd = bm.LockBits(new Rectangle(0, 0, bm.Width, bm.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
@@ -648,9 +620,6 @@ public class ImageProcessing
         int[] yq = new int[width * height];
         int counter = 0;
 
-        int uniformX = 0;
-        int uniformY = 0;
-
         int pixelSize = 3;
 
         byte* b1;
@@ -661,7 +630,7 @@ public class ImageProcessing
             for (int x = 0; x < width; ++x)
             {
                 // Stride is used rather than width * 3 because rows can be padded.
-                b1 = (byte*)(void*)bmd.Scan0 + y * bmd.Stride + x * pixelSize;
+                b1 = (byte*)bmd.Scan0 + y * bmd.Stride + x * pixelSize;
 
                 // Format24bppRgb stores bytes in B, G, R order, so +2 is red and +0 is blue.
                 if (Math.Abs(*(b1+2) - r) + Math.Abs(*(b1 + 1) - g) + Math.Abs(*(b1 + 0) - b) < distance)
@@ -675,7 +644,6 @@ public class ImageProcessing
 
         int totalX = 0;
         int totalY = 0;
-        int count = counter;
         for (int i = 0; i < counter; i++)
         {
 
@@ -683,17 +651,15 @@ public class ImageProcessing
             totalY = totalY + yq[i];
         }
 
-        if (count > 0)
+        if (counter > 0)
         {
-            totalX = totalX / count;
-            totalY = totalY / count;
+            totalX = totalX / counter;
+            totalY = totalY / counter;
         }
 
         int totalX2 = 0;
         int totalY2 = 0;
         int count2 = 0;
-
-        b1 = (byte*)(void*)bmd.Scan0;
 
         for (int i = 0; i < counter; i++)
         {
@@ -715,9 +681,7 @@ public class ImageProcessing
             totalY2 = totalY2 / count2;
         }
         bm.UnlockBits(bmd);
-        Point p1 = new Point(totalX2, totalY2);
-
-        return p1;
+        return new Point(totalX2, totalY2);
     }
 
 
