@@ -129,8 +129,7 @@ namespace CG_Module {
 		private System.Drawing.Color invColor(System.Drawing.Color c)
 		{
 			// Used for text and highlights so they contrast with the background or bar colour.
-			Color cInv=Color.FromArgb(255-c.R,255-c.G,255-c.B);
-			return  cInv;
+			return Color.FromArgb(255-c.R,255-c.G,255-c.B);
 		}
 		private System.Drawing.Color calColor(int val,int colorMap)
 		{
@@ -204,8 +203,7 @@ namespace CG_Module {
 				// Any colorMap other than the four constants throws.
 				throw new Exception("Invalid Colormap");
 			}
-			Color c=Color.FromArgb(r,g,b);
-			return c;		
+			return Color.FromArgb(r,g,b);		
 		}
 		public void DrawChart(Color bg,int cmap,double[,] val)
 		{
@@ -259,25 +257,17 @@ namespace CG_Module {
 			int[,] val255=scale255(val);
 
 			size=val255.GetLength(0);
-			int Fry=val255.GetLength(1);
+			int rows=val255.GetLength(1);
 
 			// Centres the grid, which is 13 px per column plus a 5 px shift per row. Scroll value
 			// 50 is the centre, and each step pans totalSizeX/100 = 10 px, so hsb.Value 60 moves
 			// the chart 100 px left.
 			x=(this.Size.Width-18*size)/2-30-(int)( ( (double)(hsb.Value-50) ) * totalSizeX/100.0 );
-			y=(this.Size.Height-10*Fry)/2-(int)( ( (double)(vsb.Value-50) ) * totalSizeY/100.0 );
+			y=(this.Size.Height-10*rows)/2-(int)( ( (double)(vsb.Value-50) ) * totalSizeY/100.0 );
 			
-			Point P0;
-			
-			Point P1, P2, P3;
-
-			for (j=1;j<=Fry;j++)
+			for (j=1;j<=rows;j++)
 			{
-				P0 = new Point(20, 20);
-				P1 = new Point(40, 20);
-				P2 = new Point(45, 30);
-				P3 = new Point(25, 30);
-				Point [] points ={P0,P1,P2,P3};
+				Point [] points ={new Point(20, 20),new Point(40, 20),new Point(45, 30),new Point(25, 30)};
 				objGraphics.SmoothingMode=System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 				objGraphicsBitmap.SmoothingMode=System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 				for (i=0;i<size*13;i+=13)
@@ -314,7 +304,7 @@ namespace CG_Module {
 							objGraphicsBitmap.DrawString(Convert.ToString(j),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X-15,(float)(points[0].Y)-2);
 
 						}
-						if (k==0 && j==Fry)
+						if (k==0 && j==rows)
 						{
 							objGraphics.DrawString(Convert.ToString(((int)i/13)+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X+4,(float)(points[0].Y)+10);
 							objGraphicsBitmap.DrawString(Convert.ToString(((int)i/13)+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X+4,(float)(points[0].Y)+10);
@@ -386,21 +376,14 @@ namespace CG_Module {
 			int[,] val255=scale255(val);
 
 			size=val255.GetLength(0);
-			int Fry=val255.GetLength(1);
+			int rows=val255.GetLength(1);
 
 			x=(this.Size.Width-18*size)/2-30-(int)( ( (double)(hsb.Value-50) ) * totalSizeX/100.0 );
-			y=(this.Size.Height-10*Fry)/2-(int)( ( (double)(vsb.Value-50) ) * totalSizeY/100.0 );
+			y=(this.Size.Height-10*rows)/2-(int)( ( (double)(vsb.Value-50) ) * totalSizeY/100.0 );
 			
-			Point P0;
-			Point P1, P2, P3;
-			for (j=1;j<=Fry;j++)
+			for (j=1;j<=rows;j++)
 			{
-				P0 = new Point(20, 20);
-				P1 = new Point(40, 20);
-				P2 = new Point(45, 30);
-				P3 = new Point(25, 30);
-				
-				Point [] points ={P0,P1,P2,P3};
+				Point [] points ={new Point(20, 20),new Point(40, 20),new Point(45, 30),new Point(25, 30)};
 				objGraphicsBitmap.SmoothingMode=System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 				for (i=0;i<size*13;i+=13)
 				{
@@ -432,7 +415,7 @@ namespace CG_Module {
 						{
 							objGraphicsBitmap.DrawString(Convert.ToString(j),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X-15,(float)(points[0].Y)-2);
 						}
-						if (k==0 && j==Fry)
+						if (k==0 && j==rows)
 						{
 							objGraphicsBitmap.DrawString(Convert.ToString(((int)i/13)+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X+4,(float)(points[0].Y)+10);
 						}
