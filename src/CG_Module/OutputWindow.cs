@@ -121,7 +121,7 @@ namespace CG_Module {
 			{
 				for (int j=0;j<val.GetLength(1);j++)
 				{
-					val_out[i,j]=(int)( ((double)val[i,j])/max*255.0 );
+					val_out[i,j]=(int)( val[i,j]/max*255.0 );
 				}
 			}
 			return val_out;
@@ -165,29 +165,29 @@ namespace CG_Module {
 				{
 					r=0;
 					g=0;
-					b=(int)(((double)val)/31.0*127.0+127.0);
+					b=(int)(val/31.0*127.0+127.0);
 				}
 				else if (val<96)
 				{
 					r=0;
-					g=(int)(((double)val-32.0) /63.0*255.0);
+					g=(int)((val-32.0) /63.0*255.0);
 					b=255;
 				}
 				else if (val<160)
 				{
-					r=(int)(((double)val-96.0)/63.0*255.0);
+					r=(int)((val-96.0)/63.0*255.0);
 					g=255;
-					b=255-(int)(((double)val-96.0)/63.0*255.0);
+					b=255-(int)((val-96.0)/63.0*255.0);
 				}
 				else if (val<224)
 				{
 					r=255;
-					g=255-(int)(((double)val-160.0)/63.0*255.0);
+					g=255-(int)((val-160.0)/63.0*255.0);
 					b=0;
 				}
 				else
 				{
-					r=255-(int)(((double)val-224.0)/31.0*127.0);
+					r=255-(int)((val-224.0)/31.0*127.0);
 					g=0;
 					b=0;
 				}
@@ -262,8 +262,8 @@ namespace CG_Module {
 			// Centres the grid, which is 13 px per column plus a 5 px shift per row. Scroll value
 			// 50 is the centre, and each step pans totalSizeX/100 = 10 px, so hsb.Value 60 moves
 			// the chart 100 px left.
-			x=(this.Size.Width-18*size)/2-30-(int)( ( (double)(hsb.Value-50) ) * totalSizeX/100.0 );
-			y=(this.Size.Height-10*rows)/2-(int)( ( (double)(vsb.Value-50) ) * totalSizeY/100.0 );
+			x=(this.Size.Width-18*size)/2-30-(int)( (hsb.Value-50) * totalSizeX/100.0 );
+			y=(this.Size.Height-10*rows)/2-(int)( (vsb.Value-50) * totalSizeY/100.0 );
 			
 			for (j=1;j<=rows;j++)
 			{
@@ -289,7 +289,7 @@ namespace CG_Module {
 			
 					// Bar height runs 0..50 layers, so val255 128 gives 25 layers. A height of at
 					// least one keeps a top face visible for zero cells.
-					val_i=(int)( ((double)val_i/255.0)*50 );
+					val_i=(int)( (val_i/255.0)*50 );
 					if (val_i==0)
 					{
 						val_i=1;
@@ -300,14 +300,14 @@ namespace CG_Module {
 	
 						if (k==0 && i==0 )
 						{
-							objGraphics.DrawString(Convert.ToString(j),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X-15,(float)(points[0].Y)-2);
-							objGraphicsBitmap.DrawString(Convert.ToString(j),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X-15,(float)(points[0].Y)-2);
+							objGraphics.DrawString(Convert.ToString(j),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),points[0].X-15,points[0].Y-2);
+							objGraphicsBitmap.DrawString(Convert.ToString(j),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),points[0].X-15,points[0].Y-2);
 
 						}
 						if (k==0 && j==rows)
 						{
-							objGraphics.DrawString(Convert.ToString(((int)i/13)+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X+4,(float)(points[0].Y)+10);
-							objGraphicsBitmap.DrawString(Convert.ToString(((int)i/13)+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X+4,(float)(points[0].Y)+10);
+							objGraphics.DrawString(Convert.ToString(i/13+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),points[0].X+4,points[0].Y+10);
+							objGraphicsBitmap.DrawString(Convert.ToString(i/13+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),points[0].X+4,points[0].Y+10);
 						}
 
 
@@ -346,14 +346,14 @@ namespace CG_Module {
 				// Label for colour index i is i/256 of max, times 100 to match the "cm" caption.
 				// With max 0.05, i=128 reads 2.500.
 				double magni=((double)i/256)*max*100;
-				objGraphics.DrawString(magni.ToString("###0.000"),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-40,(float)17+i);
-				objGraphicsBitmap.DrawString(magni.ToString("###0.000"),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-40,(float)17+i);
+				objGraphics.DrawString(magni.ToString("###0.000"),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-40,17+i);
+				objGraphicsBitmap.DrawString(magni.ToString("###0.000"),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-40,17+i);
 			}
 			
-			objGraphics.DrawString("cm",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)(this.Size.Width-55),281);
-			objGraphicsBitmap.DrawString("cm",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)(this.Size.Width-55),281);
-			objGraphics.DrawString("Thickness scale",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)(this.Size.Width-75),5);
-			objGraphicsBitmap.DrawString("Thickness scale",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)(this.Size.Width-75),5);
+			objGraphics.DrawString("cm",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-55,281);
+			objGraphicsBitmap.DrawString("cm",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-55,281);
+			objGraphics.DrawString("Thickness scale",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-75,5);
+			objGraphicsBitmap.DrawString("Thickness scale",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-75,5);
 
 
 			optWorkSpace.Image=_backbuffer;
@@ -378,8 +378,8 @@ namespace CG_Module {
 			size=val255.GetLength(0);
 			int rows=val255.GetLength(1);
 
-			x=(this.Size.Width-18*size)/2-30-(int)( ( (double)(hsb.Value-50) ) * totalSizeX/100.0 );
-			y=(this.Size.Height-10*rows)/2-(int)( ( (double)(vsb.Value-50) ) * totalSizeY/100.0 );
+			x=(this.Size.Width-18*size)/2-30-(int)( (hsb.Value-50) * totalSizeX/100.0 );
+			y=(this.Size.Height-10*rows)/2-(int)( (vsb.Value-50) * totalSizeY/100.0 );
 			
 			for (j=1;j<=rows;j++)
 			{
@@ -398,7 +398,7 @@ namespace CG_Module {
 
 					val_i=val255[i/13,j-1];
 					f = new SolidBrush(calColor(val_i,cmap));
-					val_i=(int)( ((double)val_i/255.0)*50 );
+					val_i=(int)( (val_i/255.0)*50 );
 					//test color
 					if (pt.X==j && pt.Y==i/13+1 && (pt.X>=0 && pt.Y>=0) && !top)
 					{
@@ -413,11 +413,11 @@ namespace CG_Module {
 	
 						if (k==0 && i==0 )
 						{
-							objGraphicsBitmap.DrawString(Convert.ToString(j),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X-15,(float)(points[0].Y)-2);
+							objGraphicsBitmap.DrawString(Convert.ToString(j),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),points[0].X-15,points[0].Y-2);
 						}
 						if (k==0 && j==rows)
 						{
-							objGraphicsBitmap.DrawString(Convert.ToString(((int)i/13)+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)points[0].X+4,(float)(points[0].Y)+10);
+							objGraphicsBitmap.DrawString(Convert.ToString(i/13+1),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),points[0].X+4,points[0].Y+10);
 						}
 
 
@@ -451,11 +451,11 @@ namespace CG_Module {
 			for (i=0;i<=256;i+=32) 
 			{
 				double magni=((double)i/256)*max*100;
-				objGraphicsBitmap.DrawString(magni.ToString("###0.000"),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-40,(float)17+i);
+				objGraphicsBitmap.DrawString(magni.ToString("###0.000"),new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-40,17+i);
 			}
 			
-			objGraphicsBitmap.DrawString("cm",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)(this.Size.Width-55),281);
-			objGraphicsBitmap.DrawString("Thickness scale",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),(float)(this.Size.Width-75),5);
+			objGraphicsBitmap.DrawString("cm",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-55,281);
+			objGraphicsBitmap.DrawString("Thickness scale",new System.Drawing.Font("Tahoma",6),new SolidBrush(invColor(bg)),this.Size.Width-75,5);
 
 
 			optWorkSpace.Image=_backbuffer;
