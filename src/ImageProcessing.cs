@@ -100,7 +100,6 @@ public class ImageProcessing
                 int halfPWidth = (patternWidth - 1) / 2;
                 int halfPHeight = (patternHeight - 1) / 2;
                 int sum = 0;
-                int count = 0;
 
                 // The upper bounds are exclusive, so for a 5-wide pattern x runs from -2 to 1 and
                 // the last column and row of the pattern are not used.
@@ -117,7 +116,6 @@ public class ImageProcessing
                             int crPattern = (pIMG.R + pIMG.G + pIMG.B) / 3;
 
                             sum += cr * crPattern;
-                            count++;
                         }
                     }
                 correlationResult[i, j] = sum;
